@@ -46,6 +46,14 @@ namespace Lorvomex.MultiCompanyActions.HostApplication {
 
         Lorvomex.MultiCompanyActions.Interfaces.LoginDetails.ICompanyLoginDetails companyLoginDetails;
 
+        [STAThread]
+        public static void Main() {
+            SetupAssemblyResolver();
+            var app = new App();
+            app.InitializeComponent();
+            app.Run();
+        }
+
         public App() {
             // pl-PL becomes the default for threads whose culture is not set explicitly, including
             // the task worker thread started later.

@@ -25,6 +25,8 @@ using MultiCompanyActions.Properties;
 
 namespace Lorvomex.MultiCompanyActions.HostApplication
 {
+    using Application = System.Windows.Application;
+
     public class MCShellNavigator : IShellNavigator
     {
 
@@ -57,6 +59,7 @@ namespace Lorvomex.MultiCompanyActions.HostApplication
             this.eventAggregator = eventAggregator;
             this.settingsService = settingsService;
             this.appInfo = appInfo;
+            this.appStateManager.PropertyChanged += AppStateManager_PropertyChanged;
         }
 
         private void AppStateManager_PropertyChanged(object sender, PropertyChangedEventArgs e)

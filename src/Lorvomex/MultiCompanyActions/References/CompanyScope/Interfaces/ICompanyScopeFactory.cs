@@ -1,0 +1,5 @@
+namespace Lorvomex.MultiCompanyActions.References.CompanyScope.Interfaces {
+    public interface ICompanyScopeFactory {
+        ICompanyScope CreateCompanyScope();
+    }
+}

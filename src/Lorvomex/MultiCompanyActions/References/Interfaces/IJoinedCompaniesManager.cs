@@ -1,0 +1,7 @@
+namespace Lorvomex.MultiCompanyActions.References.Interfaces {
+    using System.Collections.Generic;
+
+    public interface IJoinedCompaniesManager {
+        IEnumerable<JoinedCompany> GetJoinedCompanies();
+    }
+}
