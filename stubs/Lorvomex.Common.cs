@@ -78,21 +78,9 @@ namespace Lorvomex.Common.DAL {
 }
 
 namespace Lorvomex.PL.Common.eArchive.Module {
-    using Prism.Ioc;
-    using Prism.Modularity;
-
-    public class eArchiveModule : IModule {
-        public void RegisterTypes(IContainerRegistry containerRegistry) { }
-        public void OnInitialized(IContainerProvider containerProvider) { }
-    }
+    public class eArchiveModule : Stubs.StandInModule { }
 }
 
 namespace Lorvomex.Contacts.Module {
-    using Prism.Ioc;
-    using Prism.Modularity;
-
-    public class ContactManagerRegistrationModule : IModule {
-        public void RegisterTypes(IContainerRegistry containerRegistry) { }
-        public void OnInitialized(IContainerProvider containerProvider) { }
-    }
+    public class ContactManagerRegistrationModule : Stubs.StandInModule { }
 }

@@ -2,6 +2,17 @@
 // Company, LockService, OnlineLicencing, Forte BI), which are not served here. The administration
 // module serves the company registry, read from Companies.json beside the program; the other
 // modules register nothing.
+namespace Stubs {
+    using Prism.Ioc;
+    using Prism.Modularity;
+
+    /// <summary>A module of a library that is not here: it registers nothing.</summary>
+    public abstract class StandInModule : IModule {
+        public virtual void RegisterTypes(IContainerRegistry containerRegistry) { }
+        public void OnInitialized(IContainerProvider containerProvider) { }
+    }
+}
+
 namespace Sage.PL.CMNLibs.Interfaces {
     public interface ICMNLibsRunParams { }
 }
@@ -55,12 +66,10 @@ namespace Sage.PL.Administration.SQL.Module {
     using Lorvomex.Common.Subjects.Interfaces;
     using Newtonsoft.Json;
     using Prism.Ioc;
-    using Prism.Modularity;
     using Sage.PL.Administration.Interfaces.Services;
 
-    public class AdministrationSQLModule : IModule {
-        public void RegisterTypes(IContainerRegistry containerRegistry) => containerRegistry.Register<ICompanyService, CompanyService>();
-        public void OnInitialized(IContainerProvider containerProvider) { }
+    public class AdministrationSQLModule : Stubs.StandInModule {
+        public override void RegisterTypes(IContainerRegistry containerRegistry) => containerRegistry.Register<ICompanyService, CompanyService>();
     }
 
     /// <summary>The company registry: Companies.json beside the program, a list of companies.</summary>
@@ -77,71 +86,29 @@ namespace Sage.PL.Administration.SQL.Module {
 }
 
 namespace Sage.PL.CMNLibs.Module {
-    using Prism.Ioc;
-    using Prism.Modularity;
-
-    public class CMNLibsModule : IModule {
-        public void RegisterTypes(IContainerRegistry containerRegistry) { }
-        public void OnInitialized(IContainerProvider containerProvider) { }
-    }
+    public class CMNLibsModule : Stubs.StandInModule { }
 }
 
 namespace Sage.PL.Database.SQL.Module {
-    using Prism.Ioc;
-    using Prism.Modularity;
-
-    public class DatabaseSQLModule : IModule {
-        public void RegisterTypes(IContainerRegistry containerRegistry) { }
-        public void OnInitialized(IContainerProvider containerProvider) { }
-    }
+    public class DatabaseSQLModule : Stubs.StandInModule { }
 }
 
 namespace Sage.PL.Users.Module {
-    using Prism.Ioc;
-    using Prism.Modularity;
-
-    public class UsersSQLModule : IModule {
-        public void RegisterTypes(IContainerRegistry containerRegistry) { }
-        public void OnInitialized(IContainerProvider containerProvider) { }
-    }
+    public class UsersSQLModule : Stubs.StandInModule { }
 }
 
 namespace Sage.PL.Company.SQL.Module {
-    using Prism.Ioc;
-    using Prism.Modularity;
-
-    public class CompanySQLModule : IModule {
-        public void RegisterTypes(IContainerRegistry containerRegistry) { }
-        public void OnInitialized(IContainerProvider containerProvider) { }
-    }
+    public class CompanySQLModule : Stubs.StandInModule { }
 }
 
 namespace Sage.PL.LockService.Module {
-    using Prism.Ioc;
-    using Prism.Modularity;
-
-    public class LockServiceModule : IModule {
-        public void RegisterTypes(IContainerRegistry containerRegistry) { }
-        public void OnInitialized(IContainerProvider containerProvider) { }
-    }
+    public class LockServiceModule : Stubs.StandInModule { }
 }
 
 namespace Sage.PL.OnlineLicencing.SQL.Module {
-    using Prism.Ioc;
-    using Prism.Modularity;
-
-    public class OnlineLicencingSQLModule : IModule {
-        public void RegisterTypes(IContainerRegistry containerRegistry) { }
-        public void OnInitialized(IContainerProvider containerProvider) { }
-    }
+    public class OnlineLicencingSQLModule : Stubs.StandInModule { }
 }
 
 namespace Sage.PL.Forte.BI.Module {
-    using Prism.Ioc;
-    using Prism.Modularity;
-
-    public class BIRegistrationModule : IModule {
-        public void RegisterTypes(IContainerRegistry containerRegistry) { }
-        public void OnInitialized(IContainerProvider containerProvider) { }
-    }
+    public class BIRegistrationModule : Stubs.StandInModule { }
 }
