@@ -109,10 +109,10 @@ namespace Lorvomex.MultiCompanyActions.HostApplication {
                         // dispatcher processes its queue, not before the login window is requested
                         // below.
                         Task.Factory.StartNew(() => {
-                            Application.Current.Dispatcher.Invoke(() => {
+                            Application.Current.Dispatcher.BeginInvoke(new Action(() => {
                                 bootstrapper.Run();
                                 bootstrapper.Container.Resolve<IModulesExtender>().PostInitializeModules();
-                            });
+                            }));
                         });
                         var dialogService = new MultiCompanyDialogService();
                         FApplication.Info.AdministrationModule = true;
@@ -168,9 +168,9 @@ namespace Lorvomex.MultiCompanyActions.HostApplication {
 
         private void ShowWizardWithLoginPopup(Bootstrapper bootstrapper) {
             using(ICompanyScope CompanyScope = ((ICompanyScopeFactory)bootstrapper.Container.Resolve(typeof(ICompanyScopeFactory))).CreateCompanyScope()) {
-                var DatabaseLoginDetails = CreateDatabaseLoginDetails(((bootstrapper.Container.Resolve<IJoinedCompaniesManager>())), _appArguments.DataBaseName);
                 if(companyLoginDetails != null) {
                     try {
+                        var DatabaseLoginDetails = CreateDatabaseLoginDetails(((bootstrapper.Container.Resolve<IJoinedCompaniesManager>())), _appArguments.DataBaseName);
                         CompanyScope.Start(DatabaseLoginDetails, companyLoginDetails, false);
                         IMultiCompanyServiceShowWizard multiCompanyService = null;
 

@@ -86,7 +86,7 @@ namespace Lorvomex.MultiCompanyActions.HostApplication
             foreach (var regionName in regionNames)
             {
                 var currentRegion = this.regionManager.Regions[regionName];
-                foreach (var view in currentRegion.Views)
+                foreach (var view in currentRegion.Views.ToList())
                 {
                     currentRegion.Remove(view);
                     if (view is IDisposable)
@@ -162,12 +162,12 @@ namespace Lorvomex.MultiCompanyActions.HostApplication
 
         public static void ActivateWindowWithControl(Type controlType)
         {
-            // SingleOrDefault expects at most one window per control type. BaseWindow is searched
-            // before CommonWindow.
-            Window foundWindow = Application.Current.Windows.OfType<BaseWindow>().SingleOrDefault(w => w.InnerControl.GetType() == controlType);
+            // The first window with this control type is activated. BaseWindow is searched before
+            // CommonWindow.
+            Window foundWindow = Application.Current.Windows.OfType<BaseWindow>().FirstOrDefault(w => w.InnerControl.GetType() == controlType);
 
             if (foundWindow == null)
-                foundWindow = Application.Current.Windows.OfType<CommonWindow>().SingleOrDefault(w => w.InnerControl.GetType() == controlType);
+                foundWindow = Application.Current.Windows.OfType<CommonWindow>().FirstOrDefault(w => w.InnerControl.GetType() == controlType);
 
             if (foundWindow != null)
             {
@@ -225,9 +225,9 @@ namespace Lorvomex.MultiCompanyActions.HostApplication
                     WaitCursorCore.BeforeShowDialog();
                     return dialog.ShowDialog();
                 }
-                catch (Exception ex)
+                catch (Exception)
                 {
-                    ex.ToString(); //ignore..
+                    throw;
                 }
                 finally
                 {
