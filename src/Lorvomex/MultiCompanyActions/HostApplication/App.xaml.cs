@@ -38,13 +38,13 @@ namespace Lorvomex.MultiCompanyActions.HostApplication {
         private ICompanyService _companyService;
         private List<ICompanyInfo> _selectedCompanies;
 
-        public System.Threading.Mutex MaMutex;
+        public Mutex MaMutex;
 
-        private event EventHandler<MultiCompanyActions.Business.Models.LoginDetails.EventArgsLoginChanged> _companyLoginChanged;
+        private event EventHandler<EventArgsLoginChanged> _companyLoginChanged;
 
         private static IEnumerable<AssemblyName> _additionalModulesToLoad;
 
-        Lorvomex.MultiCompanyActions.Interfaces.LoginDetails.ICompanyLoginDetails companyLoginDetails;
+        ICompanyLoginDetails companyLoginDetails;
 
         [STAThread]
         public static void Main() {
@@ -65,10 +65,10 @@ namespace Lorvomex.MultiCompanyActions.HostApplication {
 
             Startup += (app, startupArgs) => {
                 // Only the first copy creates and owns this named mutex; a later copy gets
-                // aIsAppStarted false, shows the message and shuts down without reading its
+                // createdNew false, shows the message and shuts down without reading its
                 // request file.
-                MaMutex = new System.Threading.Mutex(true, "MultiCompanyActionMutex", out Boolean aIsAppStarted);
-                if(!aIsAppStarted) {
+                MaMutex = new Mutex(true, "MultiCompanyActionMutex", out Boolean createdNew);
+                if(!createdNew) {
                     MessageBox.Show("Okno akcji wielofirmowych jest już otwarte!");
                     Shutdown();
                     return;
@@ -135,19 +135,19 @@ namespace Lorvomex.MultiCompanyActions.HostApplication {
         
 
         private void SetMainWindow() {
-            var Window = new Window { 
+            var mainWindow = new Window { 
                 Visibility = Visibility.Hidden,
                 ShowInTaskbar = false,
                 Width = 0,
                 Height = 0
             };
-            Window.Loaded += (s, eAd) => {
-                Window.Visibility = Visibility.Hidden;
+            mainWindow.Loaded += (s, e) => {
+                mainWindow.Visibility = Visibility.Hidden;
             };
-            Current.MainWindow = Window;
+            Current.MainWindow = mainWindow;
         }
 
-        private void CompanyLoginChanged(object o, MultiCompanyActions.Business.Models.LoginDetails.EventArgsLoginChanged eventArgsLoginChanged) {
+        private void CompanyLoginChanged(object o, EventArgsLoginChanged eventArgsLoginChanged) {
             companyLoginDetails = new CompanyLoginDetails(eventArgsLoginChanged.LoginDetails.Login, eventArgsLoginChanged.LoginDetails.Password, eventArgsLoginChanged.LoginDetails.IsIntegrated);
         }
 
@@ -162,19 +162,17 @@ namespace Lorvomex.MultiCompanyActions.HostApplication {
         }
 
         private void ShowWizardStandardWindow(Bootstrapper bootstrapper) {
-            (bootstrapper.Container.Resolve(typeof(IMultiCompanyServiceShowWizard)) as IMultiCompanyServiceShowWizard)
+            bootstrapper.Container.Resolve<IMultiCompanyServiceShowWizard>()
                    .ShowWizard(_selectedCompanies, _appArguments.actionList, _additionalModulesToLoad, _appArguments.ActionName);
         }
 
         private void ShowWizardWithLoginPopup(Bootstrapper bootstrapper) {
-            using(ICompanyScope CompanyScope = ((ICompanyScopeFactory)bootstrapper.Container.Resolve(typeof(ICompanyScopeFactory))).CreateCompanyScope()) {
+            using(ICompanyScope companyScope = bootstrapper.Container.Resolve<ICompanyScopeFactory>().CreateCompanyScope()) {
                 if(companyLoginDetails != null) {
                     try {
-                        var DatabaseLoginDetails = CreateDatabaseLoginDetails(((bootstrapper.Container.Resolve<IJoinedCompaniesManager>())), _appArguments.DataBaseName);
-                        CompanyScope.Start(DatabaseLoginDetails, companyLoginDetails, false);
-                        IMultiCompanyServiceShowWizard multiCompanyService = null;
-
-                        multiCompanyService = bootstrapper.Container.Resolve(typeof(IMultiCompanyServiceShowWizard)) as IMultiCompanyServiceShowWizard;
+                        var databaseLoginDetails = CreateDatabaseLoginDetails(bootstrapper.Container.Resolve<IJoinedCompaniesManager>(), _appArguments.DataBaseName);
+                        companyScope.Start(databaseLoginDetails, companyLoginDetails, false);
+                        var multiCompanyService = bootstrapper.Container.Resolve<IMultiCompanyServiceShowWizard>();
 
                         Application.Current.Dispatcher.Invoke(() =>
                             multiCompanyService.ShowWizard(new List<ICompanyInfo>(), _appArguments.actionList,
@@ -217,14 +215,14 @@ namespace Lorvomex.MultiCompanyActions.HostApplication {
         private MultiCompanyArguments GetArgumentsFromArgs(string[] args) {
             MultiCompanyArguments arguments = null;
             try {
-                var willBe = "";
+                var encodedArguments = "";
                 using(var stream = File.OpenRead(args[0]))
-                    willBe = stream.ReadToString();
+                    encodedArguments = stream.ReadToString();
 
-				arguments = JsonConvert.DeserializeObject<MultiCompanyArguments>(Base64Utils.Base64Decode(willBe));
+				arguments = JsonConvert.DeserializeObject<MultiCompanyArguments>(Base64Utils.Base64Decode(encodedArguments));
 				// _additionalModulesToLoad stays null when no assembly names are given. Only the
 				// standard wizard path passes it on.
-				if (arguments.AssemblyNames != null && arguments.AssemblyNames?.Count() > 0) {
+				if (arguments.AssemblyNames != null && arguments.AssemblyNames.Count() > 0) {
 					_additionalModulesToLoad = arguments.AssemblyNames.Select(x => new AssemblyName(x)).ToList();
 				}
 			} catch(Exception ex) {
