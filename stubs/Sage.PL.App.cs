@@ -61,7 +61,7 @@ namespace Sage.PL.App.Interfaces.Navigation {
         TView ShowView<TView>(Func<TView> viewSupplier, bool createNew = false, Action<TView> showAction = null)
             where TView : class;
         void ShowError(string errorMessage);
-        void ShowInfo(string errorMessage);
+        void ShowInfo(string message);
         void ShowCancelEdit(string warningMessage);
         MessageBoxResult AskUser(string question);
         void AddMenuItem(string parentRegionName, MenuItem menuItem, string regionName = null);

@@ -225,10 +225,6 @@ namespace Lorvomex.MultiCompanyActions.HostApplication
                     WaitCursorCore.BeforeShowDialog();
                     return dialog.ShowDialog();
                 }
-                catch (Exception)
-                {
-                    throw;
-                }
                 finally
                 {
                     WaitCursorCore.AfterShowDialog();
@@ -555,9 +551,9 @@ namespace Lorvomex.MultiCompanyActions.HostApplication
             DXMessageBox.Show(errorMessage, "Błąd", MessageBoxButton.OK, MessageBoxImage.Error);
         }
 
-        public void ShowInfo(string errorMessage)
+        public void ShowInfo(string message)
         {
-            DXMessageBox.Show(errorMessage, "Informacja", MessageBoxButton.OK, MessageBoxImage.Information);
+            DXMessageBox.Show(message, "Informacja", MessageBoxButton.OK, MessageBoxImage.Information);
         }
 
         public void ShowCancelEdit(string warningMessage)
